@@ -52,7 +52,7 @@ namespace selrotra
             }
             for (int i = 0; i < columnNum; i++)
             {
-                int colWidth = sheet1.GetColumnWidth(i) / 256;
+                int colWidth = (int)sheet1.GetColumnWidth(i) / 256;
                
                 //each Rows
                 for (int j = 0; j < totalRows; j++)
