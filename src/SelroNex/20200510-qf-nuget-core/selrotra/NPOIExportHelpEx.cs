@@ -204,7 +204,7 @@ namespace selrotra
                     var _ncol = showFieldList.Count;
                     for (int colId = 0; colId < _ncol; colId++)
                     {
-                        object value1 = dtTable.Rows[rowId][colId];
+                        object value1 = dtTable.Rows[rowId][showFieldList[colId]];
                         if (value1 == null)
                         {
                             value1 = "";

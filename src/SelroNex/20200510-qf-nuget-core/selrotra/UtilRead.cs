@@ -169,7 +169,7 @@ namespace selrotra
                     {
                         continue;
                     }
-                    if (nStep > nMaxLines)
+                    if (nStep >= nMaxLines)
                     {
                         break;
                     }

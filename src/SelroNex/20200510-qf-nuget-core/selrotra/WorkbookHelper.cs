@@ -45,8 +45,10 @@ namespace selrotra
             }
             else if (FileExtType.IsXLS(strFileName).IsTrue())
             {
-               
-               
+                using (var fs1 = File.OpenRead(strFileName))
+                {
+                    wbook = new HSSFWorkbook(fs1);
+                }
             }
             return wbook;
 
