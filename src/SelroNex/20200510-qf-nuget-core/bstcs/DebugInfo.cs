@@ -30,7 +30,7 @@ namespace bstcs.Util
 
         public static void TracePrint(Exception ex)
         {
-            Debug.WriteLine(ex.ToString(), "red");
+            WriteRed(ex.ToString());
         }
     }
 

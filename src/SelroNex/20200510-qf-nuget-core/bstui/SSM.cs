@@ -32,10 +32,6 @@ namespace bstui
 
         public void UpdateLog(string strCaption, string strDescription)
         {
-            if (IsDisposed)
-            {
-                return;
-            }
             Text = strCaption;
             lblDescription.Text = strDescription;
             Refresh();
