@@ -88,6 +88,14 @@ namespace selrotra.Tests
             Assert.True(bOK);
             Assert.Equal(new[] { "编号,名称,年龄", "1,a,10", "2,b,20" }, File.ReadAllLines(strFileName));
             Assert.Equal(new[] { "0/2", "1/2" }, ls_prog);
+
+            var dt1 = new DataTable();
+            dt1.Columns.Add("A").Caption = "x,y";
+            dt1.Columns.Add("B");
+            dt1.Rows.Add("1,5", "say \"hi\"\nbye");
+            Assert.True(CsvHelper.Datable2Csv(dt1, strFileName, null, (n, total) => { }));
+            Assert.Equal("\"x,y\",B" + Environment.NewLine + "\"1,5\",\"say \"\"hi\"\"\nbye\"" + Environment.NewLine, File.ReadAllText(strFileName));
+            Assert.Equal(new[] { new[] { "x,y", "B" }, new[] { "1,5", "say \"hi\"\nbye" } }, Data.Rows(CsvHelper.Csv2DateTable(strFileName, true)));
         }
 
         [Fact]
@@ -99,6 +107,12 @@ namespace selrotra.Tests
             var dt1 = CsvHelper.Csv2DateTable(strFileName, false);
             Assert.Equal(3, dt1.Rows.Count);
             Assert.Equal(new object[] { "Id", "Name" }, dt1.Rows[0].ItemArray);
+            using (File.Open(strFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+            }
+
+            File.WriteAllLines(strFileName, new[] { "Id,Name", "1,a,x" });
+            Assert.Equal(new object[] { "1", "a", "x" }, CsvHelper.Csv2DateTable(strFileName, true).Rows[0].ItemArray);
         }
     }
 
@@ -138,14 +152,16 @@ namespace selrotra.Tests
             var strCsv = Data.NewFile(".csv");
             var strXlsx = Data.NewFile(".xlsx");
             var strOther = Data.NewFile(".dat");
+            var ls_items = Data.Items();
+            ls_items[0].Name = "a,b";
             using (var formHost = new Form())
             {
-                Assert.True(ExportHelperEx.ExportData(formHost, strCsv, Data.Items(), ls_fields, jsnCaptions, false));
+                Assert.True(ExportHelperEx.ExportData(formHost, strCsv, ls_items, ls_fields, jsnCaptions, false));
                 Assert.True(ExportHelperEx.ExportData(formHost, strXlsx, Data.Items(), ls_fields, jsnCaptions, false));
                 Assert.True(ExportHelperEx.ExportData(formHost, strOther, Data.Items(), ls_fields, jsnCaptions, false));
                 Assert.Empty(formHost.Controls);
             }
-            Assert.Equal(new[] { "名称,Age", "a,10", "b,20", "c,30" }, File.ReadAllLines(strCsv));
+            Assert.Equal(new[] { "名称,Age", "\"a,b\",10", "b,20", "c,30" }, File.ReadAllLines(strCsv));
             var rows = Data.Rows(UtilRead.ReadFromFile(strXlsx));
             Assert.Equal(new[] { "名称", "Age" }, rows[0]);
             Assert.Equal(new[] { "a", "10" }, rows[1]);
@@ -167,6 +183,30 @@ namespace selrotra.Tests
             var strTxt = Data.NewFile(".txt");
             File.WriteAllLines(strTxt, expected.Select(l => string.Join("\t", l)));
             Assert.Equal(expected, Data.Rows(UtilRead.ReadFromFile(strTxt, true, "\t")));
+            using (File.Open(strTxt, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+            }
+            File.WriteAllLines(strTxt, new[] { "1\t1", "2\t2" });
+            Assert.Equal(new[] { new[] { "Column1", "Column2" }, new[] { "1", "1" }, new[] { "2", "2" } }, Data.Rows(UtilRead.ReadFromFile(strTxt, false, "\t")));
+        }
+
+        [Fact]
+        public void ReadFromFile_RowLongerThanFirstLine_KeepsAllRowsAndValues()
+        {
+            var strTxt = Data.NewFile(".txt");
+            File.WriteAllLines(strTxt, new[] { "Id\tName", "1\ta\tx", "2\tb" });
+            Assert.Equal(new[] { new[] { "Id", "Name", "Column1" }, new[] { "1", "a", "x" }, new[] { "2", "b", "" } }, Data.Rows(UtilRead.ReadFromFile(strTxt, true, "\t")));
+            var wk1 = new XSSFWorkbook();
+            var sheet1 = wk1.CreateSheet("s");
+            sheet1.CreateRow(0).CreateCell(0).SetCellValue("Id");
+            sheet1.CreateRow(1).CreateCell(1).SetCellValue("a");
+            sheet1.CreateRow(2).CreateCell(0).SetCellValue("2");
+            var strXlsx = Data.NewFile(".xlsx");
+            using (var fs1 = File.Create(strXlsx))
+            {
+                wk1.Write(fs1);
+            }
+            Assert.Equal(new[] { new[] { "Id", "Column1" }, new[] { "", "a" }, new[] { "2", "" } }, Data.Rows(UtilRead.ReadFromFile(strXlsx)));
         }
 
         [Fact]

@@ -2,6 +2,7 @@
 // Not DevExpress's code: only the members that selrotra and bstui call, written from those callers.
 // The grid shows nothing; it holds the columns of its data source, fits their widths and exports
 // the visible columns through NPOI (.xlsx/.xls) or as separated text (.csv/.txt).
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -146,12 +147,12 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public void ExportToCsv(string filePath)
         {
-            ExportToSeparated(filePath, ",");
+            ExportToSeparated(filePath, ",", v => v.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0 ? v : "\"" + v.Replace("\"", "\"\"") + "\"");
         }
 
         public void ExportToText(string filePath)
         {
-            ExportToSeparated(filePath, "\t");
+            ExportToSeparated(filePath, "\t", v => v);
         }
 
         List<string[]> GetVisibleLines()
@@ -177,9 +178,9 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
         }
 
-        void ExportToSeparated(string filePath, string separator)
+        void ExportToSeparated(string filePath, string separator, Func<string, string> quote)
         {
-            File.WriteAllLines(filePath, GetVisibleLines().Select(l => string.Join(separator, l)), Encoding.UTF8);
+            File.WriteAllLines(filePath, GetVisibleLines().Select(l => string.Join(separator, l.Select(quote))), Encoding.UTF8);
         }
     }
 }

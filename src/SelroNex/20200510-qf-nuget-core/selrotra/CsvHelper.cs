@@ -32,7 +32,7 @@ namespace selrotra
                 }
 
                 var headNames = bUseCaption.IsTrue() ? ls_captions : ls_names;
-                writer1.WriteLine(string.Join(",", headNames));
+                writer1.WriteLine(string.Join(",", headNames.Select(ToCsvValue)));
 
                 if (nMaxLines == 0)
                 {
@@ -50,7 +50,7 @@ namespace selrotra
                         {
                             strLine += ",";
                         }
-                        strLine += dataTable1.Rows[rowId][colId].ToString();
+                        strLine += ToCsvValue(dataTable1.Rows[rowId][colId].ToString());
                     }
                     writer1.WriteLine(strLine);
                 }
@@ -70,36 +70,95 @@ namespace selrotra
             {
                 nMaxLines = int.MaxValue;
             }
-            var fio = new StreamReader(strCsvFileName, Encoding.UTF8, false);
-            int nRowIndex = -1;
-            fio.Peek();
-            while (fio.Peek() > 0)
+            using (var fio = new StreamReader(strCsvFileName, Encoding.UTF8, false))
             {
-                nRowIndex++;
-                string[] arrs1 = fio.ReadLine().CutBy(",");
-                if (nRowIndex == 0)
+                int nRowIndex = -1;
+                fio.Peek();
+                while (fio.Peek() > 0)
                 {
-                    if (bHasTblHead)
+                    nRowIndex++;
+                    string[] arrs1 = ReadCsvLine(fio);
+                    if (nRowIndex == 0)
                     {
-                        dt1 = DataTableCreateHelper.CreateDataTable(arrs1.ToList());
-                        continue;
+                        if (bHasTblHead)
+                        {
+                            dt1 = DataTableCreateHelper.CreateDataTable(arrs1.ToList());
+                            continue;
+                        }
+                        dt1 = DataTableCreateHelper.CreateDataTable(arrs1.Length, null);
                     }
-                    dt1 = DataTableCreateHelper.CreateDataTable(arrs1.Length, null);
-                }
 
-                if (nRowIndex >= nMaxLines)
-                {
-                    break;
-                }
+                    if (nRowIndex >= nMaxLines)
+                    {
+                        break;
+                    }
 
-                DataRow newRow = dt1.NewRow();
-                for (int i = 0; i < arrs1.Length; i++)
-                {
-                    newRow[i] = arrs1[i];
+                    while (dt1.Columns.Count < arrs1.Length)
+                    {
+                        dt1.Columns.Add();
+                    }
+                    DataRow newRow = dt1.NewRow();
+                    for (int i = 0; i < arrs1.Length; i++)
+                    {
+                        newRow[i] = arrs1[i];
+                    }
+                    dt1.Rows.Add(newRow);
                 }
-                dt1.Rows.Add(newRow);
             }
             return dt1;
+        }
+
+        /// <summary>
+        /// 含逗号、引号或换行的值加引号, 引号写两次
+        /// </summary>
+        static string ToCsvValue(string strValue)
+        {
+            if (strValue.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0)
+            {
+                return strValue;
+            }
+            return "\"" + strValue.Replace("\"", "\"\"") + "\"";
+        }
+
+        /// <summary>
+        /// 读一行记录: 引号内的逗号和换行属于值, "" 为一个引号
+        /// </summary>
+        static string[] ReadCsvLine(StreamReader fio)
+        {
+            var ls_values = new List<string>();
+            var sb1 = new StringBuilder();
+            var bInQuote = false;
+            while (fio.Peek() >= 0)
+            {
+                var c1 = (char)fio.Read();
+                if (c1 == '"' && bInQuote && fio.Peek() == '"')
+                {
+                    sb1.Append((char)fio.Read());
+                }
+                else if (c1 == '"' && (bInQuote || sb1.Length == 0))
+                {
+                    bInQuote = !bInQuote;
+                }
+                else if (c1 == ',' && !bInQuote)
+                {
+                    ls_values.Add(sb1.ToString());
+                    sb1.Clear();
+                }
+                else if ((c1 == '\r' || c1 == '\n') && !bInQuote)
+                {
+                    if (c1 == '\r' && fio.Peek() == '\n')
+                    {
+                        fio.Read();
+                    }
+                    break;
+                }
+                else
+                {
+                    sb1.Append(c1);
+                }
+            }
+            ls_values.Add(sb1.ToString());
+            return ls_values.ToArray();
         }
     }
 }

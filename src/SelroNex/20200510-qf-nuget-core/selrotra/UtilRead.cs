@@ -174,6 +174,10 @@ namespace selrotra
                         break;
                     }
 
+                    while (dt1.Columns.Count < row1.LastCellNum)
+                    {
+                        dt1.Columns.Add();
+                    }
                     DataRow dr1 = dt1.NewRow();
 
 
@@ -229,43 +233,49 @@ namespace selrotra
             {
                 nMaxLines = int.MaxValue;
             }
-            var fio = new System.IO.StreamReader(strFileName, Encoding.UTF8, false);
-            int nRowIndex = -1;
-            fio.Peek();
-            while (fio.Peek() > 0)
+            using (var fio = new System.IO.StreamReader(strFileName, Encoding.UTF8, false))
             {
-                nRowIndex++;
-                var ls1 = fio.ReadLine();
-
-                var arrs1 = ls1.CutBy(strSEP).ToArray();
-                if (nRowIndex == 0)
+                int nRowIndex = -1;
+                fio.Peek();
+                while (fio.Peek() > 0)
                 {
-                    if (bHasHeadLine)
+                    nRowIndex++;
+                    var ls1 = fio.ReadLine();
+
+                    var arrs1 = ls1.CutBy(strSEP).ToArray();
+                    if (nRowIndex == 0)
                     {
-                        dt1 = DataTableCreateHelper.CreateDataTable(arrs1.ToList());
-                        continue;
+                        if (bHasHeadLine)
+                        {
+                            dt1 = DataTableCreateHelper.CreateDataTable(arrs1.ToList());
+                            continue;
 
+                        }
+                        else
+                        {
+                            dt1 = DataTableCreateHelper.CreateDataTable(arrs1.Length, null);
+                        }
                     }
-                    else
+
+                    //第1行数据后
+
+                    if (nRowIndex >= nMaxLines)
                     {
-                        dt1 = DataTableCreateHelper.CreateDataTable(arrs1.ToList());
+                        break;
                     }
+
+                    while (dt1.Columns.Count < arrs1.Length)
+                    {
+                        dt1.Columns.Add();
+                    }
+                    DataRow newRow = dt1.NewRow();
+
+                    for (int i = 0; i < arrs1.Length; i++)
+                    {
+                        newRow[i] = (object)arrs1[i];
+                    }
+                    dt1.Rows.Add(newRow);
                 }
-
-                //第1行数据后
-
-                if (nRowIndex >= nMaxLines)
-                {
-                    break;
-                }
-
-                DataRow newRow = dt1.NewRow();
-
-                for (int i = 0; i < arrs1.Length; i++)
-                {
-                    newRow[i] = (object)arrs1[i];
-                }
-                dt1.Rows.Add(newRow);
             }
 
             return dt1;
