@@ -19,7 +19,6 @@ namespace selrotra
         {
 
             bool bOK = true;
-            string strFlag = string.Empty;
             var ssm = SSM.OpenSSM2(formHost, "请等待", "导出进行中...");
 
             try
@@ -75,10 +74,7 @@ namespace selrotra
                     cell1.SetCellValue(col_comment);
                     nStep = 1;
                 }
-                var headColumnCount = sheet1.GetRow(0).LastCellNum;
-                //load class properties
-                Type modelObj = typeof(T);
-                var propertys = modelObj.GetProperties();
+                Type modelType = typeof(T);
 
 
                 //text cell style
@@ -91,7 +87,7 @@ namespace selrotra
                     var _ncol = showFieldList.Count;
                     for (int colId = 0; colId < _ncol; colId++)
                     {
-                        object value1 = modelObj.GetProperty(showFieldList[colId]).GetValue(dataList[rowId], null);
+                        object value1 = modelType.GetProperty(showFieldList[colId]).GetValue(dataList[rowId], null);
                         if (value1 == null)
                         {
                             value1 = "";
@@ -144,8 +140,6 @@ namespace selrotra
         public static bool ExportDataByDataTable(string strSaveName, DataTable dtTable, List<string> showFieldList, string strSheetName = "数据", JObject jsnCaptions = null, Action<int, int> actProg = null, Action<string> actLog=null)
         {
 
-            bool bOK = true;
-            string strFlag = string.Empty;
            
             try
             {
@@ -187,7 +181,6 @@ namespace selrotra
                     cell1.SetCellValue(col_comment);
                     nStep = 1;
                 }
-                var headColumnCount = sheet1.GetRow(0).LastCellNum;
 
 
                 //text cell style
@@ -239,7 +232,6 @@ namespace selrotra
             }
             catch(OutOfMemoryException ex1)
             {
-                bOK = false;
                 ReleaseInfo.TracePrint(ex1);
                 throw new ThrowFieldObject("内存溢出，导出失败。您可以偿试导出csv样式!");
 
@@ -247,7 +239,6 @@ namespace selrotra
             }
             catch (Exception ex)
             {
-                bOK = false;
                 ReleaseInfo.TracePrint(ex);
                 throw new ThrowFieldObject("导出失败!");
 

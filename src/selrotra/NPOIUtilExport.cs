@@ -45,8 +45,7 @@ namespace selrotra
                 {
                     foreach (GridColumn col1 in gridView1.Columns)
                     {
-                        var field_name = col1.FieldName;
-                        col1.Caption = jsnCaptions.GetStringValue(col1.FieldName, field_name);
+                        col1.Caption = jsnCaptions.GetStringValue(col1.FieldName, col1.FieldName);
                     }
                 }
 

@@ -76,16 +76,14 @@ namespace selrotra
         {
 
 
-            var dt1 = ReadExcelFile(strFileName, bHasHeadLine, nMaxLines);
-            return dt1;
+            return ReadExcelFile(strFileName, bHasHeadLine, nMaxLines);
         }
 
 
 
         DataTable ReadXlsFile(string strFileName, bool bHasHeadLine = true, int nMaxLines = 0)
         {
-            var dt1 = ReadExcelFile(strFileName, bHasHeadLine, nMaxLines);
-            return dt1;
+            return ReadExcelFile(strFileName, bHasHeadLine, nMaxLines);
         }
 
 
@@ -103,7 +101,7 @@ namespace selrotra
             var dt1 = new DataTable();
             try
             {
-                var wk1 = default(IWorkbook);
+                IWorkbook wk1 = null;
                 //Excel2007格式
                 using (var fileStream = new FileStream(strFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
@@ -145,7 +143,7 @@ namespace selrotra
                         headRow.GetCell(j)?.SetCellType(CellType.String);
                         ls_str_cols.Add(headRow.GetCell(j)?.StringCellValue ?? "");
                     }
-                    dt1 = DataTableCreateHelper.CreateDataTable(ls_str_cols.ToList());
+                    dt1 = DataTableCreateHelper.CreateDataTable(ls_str_cols);
 
                     nRowIndex = 1;
                 }
@@ -181,13 +179,11 @@ namespace selrotra
                     DataRow dr1 = dt1.NewRow();
 
 
-                    var nCellIndex = -1;
                     for (int j = 0; j < row1.LastCellNum; j++)
                     {
-                        nCellIndex++;
                         row1.GetCell(j)?.SetCellType(CellType.String);
                         DebugInfo.WriteYellow($"nRowId=[{i}], nColId=[{j}], value=[{row1.GetCell(j)?.StringCellValue}]");
-                        dr1[nCellIndex] = (object)(row1.GetCell(j)?.StringCellValue ?? "");
+                        dr1[j] = row1.GetCell(j)?.StringCellValue ?? "";
                     }
                     dt1.Rows.Add(dr1);
                     nStep++;
@@ -242,7 +238,7 @@ namespace selrotra
                     nRowIndex++;
                     var ls1 = fio.ReadLine();
 
-                    var arrs1 = ls1.CutBy(strSEP).ToArray();
+                    var arrs1 = ls1.CutBy(strSEP);
                     if (nRowIndex == 0)
                     {
                         if (bHasHeadLine)
@@ -272,7 +268,7 @@ namespace selrotra
 
                     for (int i = 0; i < arrs1.Length; i++)
                     {
-                        newRow[i] = (object)arrs1[i];
+                        newRow[i] = arrs1[i];
                     }
                     dt1.Rows.Add(newRow);
                 }

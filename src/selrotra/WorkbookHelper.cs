@@ -37,7 +37,6 @@ namespace selrotra
         {
           
             IWorkbook wbook = null;
-            var ext1 = strFileName.GetOnlyExt();
             if (FileExtType.IsXLSX(strFileName).IsTrue())
             {
                 
