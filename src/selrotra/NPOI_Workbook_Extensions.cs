@@ -55,7 +55,7 @@ namespace selrotra
             headStyle1.Alignment = HorizontalAlignment.Center;
             headStyle1.VerticalAlignment = VerticalAlignment.Center;
             IFont head_font1 = workbook.CreateFont();
-            head_font1.Color = 8;
+            head_font1.Color = IndexedColors.Black.Index;
 
             head_font1.IsBold = bIsBold;
             headStyle1.SetFont(head_font1);

@@ -16,7 +16,7 @@ namespace selrotra
             IWorkbook wook1 = null;
             if (strExtName == ".xlsx")
             {
-                wook1 = new SXSSFWorkbook(null, 100, true, true);
+                wook1 = new SXSSFWorkbook(null, SXSSFWorkbook.DEFAULT_WINDOW_SIZE, true, true);
             }
             else if (strExtName == ".xls")
             {
